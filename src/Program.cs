@@ -58,11 +58,11 @@ namespace Autopilot
                     // Amortizace:
                     if (st.vx > 5)
                     {
-                        right = true;
+                        left = true;
                     }
                     else if (st.vx < -5)
                     {
-                        left = true;
+                        right = true;
                     }
 
 

@@ -12,6 +12,8 @@ namespace Autopilot
         // Starts as: x y vx vy fuel, then the pad's left and right edge.
         [Theory]
         [InlineData("0 100 0 0 100 40 80", "Motory nahoru, doleva, doprava:001")]
+        [InlineData("100 100 0 0 100 20 60", "Motory nahoru, doleva, doprava:010")]
+        [InlineData("10 30 0 0 100 30 90", "Motory nahoru, doleva, doprava:010")]
         public void FliesFromStartToLanding(string start, string logLine)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
