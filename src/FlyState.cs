@@ -19,9 +19,9 @@ namespace Autopilot
         {
             string url = "http://" + server + "/" + request;
             HttpWebRequest request1 = (HttpWebRequest)WebRequest.Create(url);
-            HttpWebResponse httpWebResponse = (HttpWebResponse)request1.GetResponse();
+            using HttpWebResponse httpWebResponse = (HttpWebResponse)request1.GetResponse();
             Stream data = httpWebResponse.GetResponseStream();
-            StreamReader sr = new StreamReader(data);
+            using StreamReader sr = new StreamReader(data);
 
             string l1 = sr.ReadLine();
             // A first line that is not an integer id is the final message, and no further fields

@@ -11,7 +11,7 @@ namespace Autopilot
         static void Main(string[] args)
         {
             FileStream fs = new FileStream("Log.txt", FileMode.Create);
-            writer = new StreamWriter(fs);
+            writer = new StreamWriter(fs) { AutoFlush = true };
 
             string server = args[0];
             double speed = double.Parse(args[1]);
@@ -108,7 +108,8 @@ namespace Autopilot
         /// <summary>
         /// Returns the smaller positive root of a*t^2 + b*t + c = 0. With a = -3.5 this is the time
         /// until height c falls to zero under constant downward acceleration 3.5, e.g. vy = 0, y =
-        /// 14 gives t = 2. Throws when neither root is positive.
+        /// 14 gives t = 2. Returns 0 when neither root is positive, as height c is then already at
+        /// or below zero.
         /// </summary>
         static double PosQuadratic(double a, double b, double c)
         {
@@ -123,7 +124,7 @@ namespace Autopilot
             else if (s2 > 0)
                 return s2;
             else
-                throw new Exception("No positive solution.");
+                return 0;
         }
         
  
