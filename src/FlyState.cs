@@ -18,8 +18,8 @@ namespace Autopilot
         public FlyState(string server, string request)
         {
             string url = "http://" + server + "/" + request;
-            HttpWebRequest request1 = (HttpWebRequest)WebRequest.Create(url);
-            using HttpWebResponse httpWebResponse = (HttpWebResponse)request1.GetResponse();
+            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
+            using HttpWebResponse httpWebResponse = (HttpWebResponse)webRequest.GetResponse();
             Stream data = httpWebResponse.GetResponseStream();
             using StreamReader sr = new StreamReader(data);
 
