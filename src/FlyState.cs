@@ -10,7 +10,7 @@ namespace Autopilot
         public int id;
         public double x, y;
         public double vx, vy;
-        public double p;
+        public double fuel;
         public double land;
 
         public string done;
@@ -42,7 +42,7 @@ namespace Autopilot
             vx = double.Parse(l3[0], CultureInfo.InvariantCulture);
             vy = double.Parse(l3[1], CultureInfo.InvariantCulture);
 
-            p = double.Parse(sr.ReadLine(), CultureInfo.InvariantCulture);
+            fuel = double.Parse(sr.ReadLine(), CultureInfo.InvariantCulture);
 
             string[] l4 = sr.ReadLine().Split(' ');
             double r1 = double.Parse(l4[0], CultureInfo.InvariantCulture);

@@ -81,7 +81,7 @@ namespace Autopilot
                 OutLine("Landing radius:" + st.land);
                 OutLine("x = " + st.x + ", y = " + st.y);
                 OutLine("vx = " + st.vx + ", vy = " + st.vy);
-                OutLine("Fuel: " + st.p);
+                OutLine("Fuel: " + st.fuel);
                 OutLine("Motory nahoru, doleva, doprava:" + BoolChar(up) + BoolChar(left) + BoolChar(right));
             }
             OutLine(st.done);
