@@ -68,11 +68,11 @@ namespace Autopilot
 
                 }
 
-                // Time left to touchdown; if the vertical speed reached by then (vy + 3*boost)
+                // Time left to touchdown; if the vertical speed reached by then (vy + 3*timeLeft)
                 // would be below -4.7, the up engine fires regardless of the steering above.
-                double boost = PosQuadratic(-3.5, st.vy, st.y);
+                double timeLeft = PosQuadratic(-3.5, st.vy, st.y);
 
-                if (boost*3 + st.vy < -4.7)
+                if (timeLeft*3 + st.vy < -4.7)
                     up = true;
 
 
